@@ -9,7 +9,7 @@ public class CharactersHolder : Singleton<CharactersHolder>
     public static string rateLink = "market://details?id=com.examplestudio.mainapp";
 
     private Animation[] charcaters;
-    private Dictionary<int, Transform> characterById;
+    private Dictionary<int, Transform> characterById = new Dictionary<int, Transform>();
     public bool isFromSubMenu;
     public DateTime dateToStartCheckBtn;
 

@@ -140,7 +140,7 @@ public class CrossPromoPopUp : MonoBehaviour
         MainMenuController mainMenu = (MainMenuController)GameObject.FindObjectOfType(typeof(MainMenuController));
         mainMenu.playButton.returnMenu = mainMenu.gameObject;
         mainMenu.mainMenu.SetActive(false);
-        mainMenu._currentMainMenu = MainMenuController.mainMenuShowKey.FROMNULLMENU;
+        mainMenu._currentMainMenu = MainMenuController.mainMenuKey.FROMNULLMENU;
         // A new CharacterDonatPopUp is made under the main menu and told to close itself.
         GameObject _characterDonatPopUp = GameObject.Instantiate((GameObject)Resources.Load("CharacterDonatPopUp"), transform.position, transform.rotation) as GameObject;
         _characterDonatPopUp.transform.SetParent(mainMenu.transform, false);
@@ -166,6 +166,11 @@ public class CrossPromoPopUp : MonoBehaviour
 
    
 
+    private void CloseAnim()
+    {
+        GetComponent<ClosePopUp>().Close();
+    }
+
     public void OnClose()
     {
         GetComponent<ClosePopUp>().Close();
@@ -183,7 +188,7 @@ public class CrossPromoPopUp : MonoBehaviour
 
     public void OnPlaySound()
     {        
-        soundObj = (GameObject)GameObject.FindObjectOfType(typeof(SoundToggleManager));
+        soundObj = ((SoundToggleManager)GameObject.FindObjectOfType(typeof(SoundToggleManager))).gameObject;
 
 		soundObj.GetComponent<Animation>()["tapButton"].speed = 2;
 		soundObj.GetComponent<Animation>().Play();

@@ -146,7 +146,7 @@ public class DataSender : MonoBehaviour
 
     public void SendScreen(string text)
     {
-        
+        ShareToTwitter(text);
     }
 
     /// <summary>

@@ -70,6 +70,7 @@ public class ShareForSanta : MonoBehaviour {
     public void ShareBtn()
     {
         Debug.LogError("*** Share");
+        MyFunction();
     }
 
 

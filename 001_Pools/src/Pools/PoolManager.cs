@@ -211,7 +211,7 @@ namespace Pools
             //если стоит ограничение на макс. размер пула и он при добавлении его будет достигнут - груп объект
             if (pool.Count >= poolSize)
             {
-                Destroy(obj);
+                Destroy(obj.gameObject);
             }
             else
             {
@@ -224,7 +224,7 @@ namespace Pools
         public void ClearPool()
         {
             foreach (T obj in pool)
-                Destroy(obj);
+                Destroy(obj.gameObject);
 
             pool.Clear();
         }

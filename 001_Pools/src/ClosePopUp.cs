@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ClosePopUp : MonoBehaviour
+{
+    public GameObject returnMenu;
+
+    public void Close()
+    {
+        returnMenu.SetActive(false);
+    }
+}
