@@ -251,7 +251,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
         public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
@@ -306,7 +305,7 @@ namespace UnityEngine
             foreach (GameObject go in Engine.objects.ToArray())
             {
                 Collider c = go.GetComponent<Collider>();
-                if (go.live && c != null && c.enabled)
+                if (go.live && c != null)
                     all.Add(c);
             }
             return all;

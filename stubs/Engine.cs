@@ -47,11 +47,6 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static void Destroy(Object obj)
         {
             if (!obj)
@@ -144,11 +139,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return (Transform)components[0]; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -299,7 +289,6 @@ namespace UnityEngine
         public string tag
         {
             get { return go.tag; }
-            set { go.tag = value; }
         }
 
         public Component GetComponent(Type type)
@@ -312,19 +301,9 @@ namespace UnityEngine
             return go.GetComponent<T>();
         }
 
-        public T[] GetComponents<T>() where T : Component
-        {
-            return go.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>() where T : Component
         {
             return go.GetComponentInChildren<T>();
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            go.SendMessage(methodName, value);
         }
 
         public Camera camera
@@ -442,11 +421,6 @@ namespace UnityEngine
         public void CancelInvoke()
         {
             Engine.invokes.RemoveAll(i => i.target == this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
         }
 
         public static void print(object message)

@@ -31,7 +31,16 @@ namespace UnityHost
                 Action[] answers = posted.ToArray();
                 posted.Clear();
                 foreach (Action answer in answers)
-                    answer();
+                {
+                    try
+                    {
+                        answer();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
                 Time.deltaTime = FrameTime * Time.timeScale;
                 Time.time += Time.deltaTime;
                 Engine.Frame();

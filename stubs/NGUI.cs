@@ -18,7 +18,7 @@ public class TweenPosition : MonoBehaviour
         {
             enabled = false;
             if (!string.IsNullOrEmpty(callWhenFinished))
-                SendMessage(callWhenFinished, null);
+                gameObject.SendMessage(callWhenFinished);
         }
     }
 

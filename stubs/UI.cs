@@ -56,7 +56,6 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite;
     }
 
     public class Button : MonoBehaviour

@@ -39,11 +39,6 @@ namespace UnityEngine
         {
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ", " + z + ")";
-        }
     }
 
     public struct Quaternion
@@ -71,11 +66,6 @@ namespace UnityEngine
         public static Color Lerp(Color a, Color b, float t)
         {
             return new Color(Mathf.Lerp(a.r, b.r, t), Mathf.Lerp(a.g, b.g, t), Mathf.Lerp(a.b, b.b, t), Mathf.Lerp(a.a, b.a, t));
-        }
-
-        public override string ToString()
-        {
-            return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
         }
     }
 
