@@ -115,9 +115,7 @@ static class Program
         // Dialogs.
         GameObject popup = Obj("Popup");
         NewGuiPopUp dialog = Add<NewGuiPopUp>(popup, "titleText", Label("Title", popup, ""), "descrText", Label("Description", popup, ""));
-        GameObject rateDialog = Obj("RateDialog");
-        NewGuiPopUp rateGui = Add<NewGuiPopUp>(rateDialog, "titleText", Label("Title", rateDialog, ""), "descrText", Label("Description", rateDialog, ""));
-        Add<RateCallBacks>(Obj("Rate"), "guiPopUp", rateGui);
+        Add<RateCallBacks>(Obj("Rate"), "guiPopUp", dialog);
         GameObject popupCamera = Obj("PopupCamera");
         popupCamera.transform.position = new Vector3(0, 0, -10);
         GameObject oldPopup = Obj("OldPopup");
@@ -212,7 +210,7 @@ static class Program
 
         foreach (GameObject root in roots)
         {
-            if (root != popup && root != rateDialog && root != crossPromo)
+            if (root != popup && root != crossPromo)
                 root.SetActive(true);
         }
     }
