@@ -40,30 +40,22 @@ static class Program
         return Host.Asset(new GameObject(name));
     }
 
-    static T Add<T>(GameObject go, params object[] fields) where T : Component
-    {
-        T c = go.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2)
-            Host.Set(c, (string)fields[i], fields[i + 1]);
-        return c;
-    }
-
     static Text Label(string name, GameObject parent, string text)
     {
-        return Add<Text>(Obj(name, parent), "m_Text", text);
+        return Host.Add<Text>(Obj(name, parent), "m_Text", text);
     }
 
     static GameObject Box(string name, GameObject parent, Vector3 position)
     {
         GameObject go = Obj(name, parent);
         go.transform.localPosition = position;
-        Add<Collider>(go);
+        Host.Add<Collider>(go);
         return go;
     }
 
     static Renderer Model(GameObject go, Shader shader)
     {
-        return Add<Renderer>(go, "sharedMaterial", new Material(shader), "bounds", new Bounds(Vector3.zero, new Vector3(1, 2, 1)));
+        return Host.Add<Renderer>(go, "sharedMaterial", new Material(shader), "bounds", new Bounds(Vector3.zero, new Vector3(1, 2, 1)));
     }
 
     static void BuildScene()
@@ -72,140 +64,140 @@ static class Program
 
         foreach (string name in new[] { "StatsDisplay", "StoreKitEventListener", "TapControl", "ZombieGod" })
             Obj(name);
-        Add<AudioSource>(Obj("Sound"));
-        Add<AudioSource>(Obj("Music"));
-        Add<Camera>(Obj("Main Camera"));
-        Add<Camera>(Obj("PauseCamera"));
-        Add<EventSystem>(Obj("EventSystem"));
+        Host.Add<AudioSource>(Obj("Sound"));
+        Host.Add<AudioSource>(Obj("Music"));
+        Host.Add<Camera>(Obj("Main Camera"));
+        Host.Add<Camera>(Obj("PauseCamera"));
+        Host.Add<EventSystem>(Obj("EventSystem"));
         GameObject canvas = Obj("Canvas");
-        Add<Canvas>(canvas);
-        GraphicRaycaster raycaster = Add<GraphicRaycaster>(canvas);
+        Host.Add<Canvas>(canvas);
+        GraphicRaycaster raycaster = Host.Add<GraphicRaycaster>(canvas);
 
         // Singletons and what needs no fields.
-        Add<SplashHolder>(Obj("Splash"));
-        Add<Notification>(Obj("Notification"));
-        Add<CharactersHolder>(Obj("Characters"));
-        Add<LocalizationController>(Obj("Localization"));
-        Add<CommercialController>(Obj("Ads"), "adMobAndroidSID", "admob-interstitial", "unityAdsAndroidID", "unity-ads", "supersonicAndroidRewardedID", "supersonic");
-        Add<InApp>(Obj("InApp"), "crossProductIds", new[] { "0", "1", "2", "3" }, "androidKey", "store-key");
-        Add<DemoEnc>(Obj("DemoEnc"));
+        Host.Add<SplashHolder>(Obj("Splash"));
+        Host.Add<Notification>(Obj("Notification"));
+        Host.Add<CharactersHolder>(Obj("Characters"));
+        Host.Add<LocalizationController>(Obj("Localization"));
+        Host.Add<CommercialController>(Obj("Ads"), "adMobAndroidSID", "admob-interstitial", "unityAdsAndroidID", "unity-ads", "supersonicAndroidRewardedID", "supersonic");
+        Host.Add<InApp>(Obj("InApp"), "crossProductIds", new[] { "0", "1", "2", "3" }, "androidKey", "store-key");
+        Host.Add<DemoEnc>(Obj("DemoEnc"));
         GameObject misc = Obj("Misc");
-        Add<FacebookLikeBtn>(misc);
-        Add<GameCenterIOSManager>(misc);
-        Add<Prime31.GameCenterEventListener>(misc);
-        Add<IosAppChecker>(misc);
-        Add<ResurectionMenuNewGui>(misc);
+        Host.Add<FacebookLikeBtn>(misc);
+        Host.Add<GameCenterIOSManager>(misc);
+        Host.Add<Prime31.GameCenterEventListener>(misc);
+        Host.Add<IosAppChecker>(misc);
+        Host.Add<ResurectionMenuNewGui>(misc);
 
         // Pools: two prefabs, prewarmed under PoolHolder.
         AnyType[] prefabs = new AnyType[2];
         for (int i = 0; i < prefabs.Length; i++)
         {
             GameObject prefab = Prefab(i == 0 ? "Crate" : "Barrel");
-            prefabs[i] = Add<AnyType>(prefab);
+            prefabs[i] = Host.Add<AnyType>(prefab);
             Model(prefab, shader);
         }
-        Add<DemoPool>(Obj("DemoPool"), "manyPrefabs", prefabs, "poolTempHolder", Obj("PoolHolder"));
+        Host.Add<DemoPool>(Obj("DemoPool"), "manyPrefabs", prefabs, "poolTempHolder", Obj("PoolHolder"));
 
         // Localized texts.
         GameObject playLabel = Obj("PlayLabel");
-        Add<LocalText>(playLabel, "m_Text", "play");
+        Host.Add<LocalText>(playLabel, "m_Text", "play");
         GameObject titleLabel = Obj("TitleLabel");
         Label("TitleText", titleLabel, "title").gameObject.AddComponent<LocalTextWrap>();
 
         // Dialogs.
         GameObject popup = Obj("Popup");
-        NewGuiPopUp dialog = Add<NewGuiPopUp>(popup, "titleText", Label("Title", popup, ""), "descrText", Label("Description", popup, ""));
-        Add<RateCallBacks>(Obj("Rate"), "guiPopUp", dialog);
+        NewGuiPopUp dialog = Host.Add<NewGuiPopUp>(popup, "titleText", Label("Title", popup, ""), "descrText", Label("Description", popup, ""));
+        Host.Add<RateCallBacks>(Obj("Rate"), "guiPopUp", dialog);
         GameObject popupCamera = Obj("PopupCamera");
         popupCamera.transform.position = new Vector3(0, 0, -10);
         GameObject oldPopup = Obj("OldPopup");
-        Add<PopUpBtn>(Box("OkBtn", oldPopup, new Vector3(-2, 0, 0)), "type", PopUpBtn.Type.OK_BTN);
-        Add<PopUpBtn>(Box("CancelBtn", oldPopup, new Vector3(2, 0, 0)), "type", PopUpBtn.Type.CANCEL_BTN);
-        Add<PopUp>(oldPopup, "titleText", Add<TextMesh>(Obj("Title", oldPopup)), "descrText", Add<TextMesh>(Obj("Description", oldPopup)), "popUpCamera", Add<Camera>(popupCamera));
+        Host.Add<PopUpBtn>(Box("OkBtn", oldPopup, new Vector3(-2, 0, 0)), "type", PopUpBtn.Type.OK_BTN);
+        Host.Add<PopUpBtn>(Box("CancelBtn", oldPopup, new Vector3(2, 0, 0)), "type", PopUpBtn.Type.CANCEL_BTN);
+        Host.Add<PopUp>(oldPopup, "titleText", Host.Add<TextMesh>(Obj("Title", oldPopup)), "descrText", Host.Add<TextMesh>(Obj("Description", oldPopup)), "popUpCamera", Host.Add<Camera>(popupCamera));
 
         // Sharing: the death-stats camera's DataSender, the share canvas, the seasonal share.
         GameObject deathCamera = Obj("DeathStatsCamera");
-        Add<Camera>(deathCamera);
-        Add<DataSender>(deathCamera, "dataSenderPopUp", dialog);
-        Add<Button>(Obj("FacebookButton"));
+        Host.Add<Camera>(deathCamera);
+        Host.Add<DataSender>(deathCamera, "dataSenderPopUp", dialog);
+        Host.Add<Button>(Obj("FacebookButton"));
         GameObject shareCanvas = Obj("ShareCanvas");
-        Add<Canvas>(shareCanvas);
-        Add<ShareHelper>(shareCanvas);
-        Add<Button>(Obj("ShareButton", shareCanvas));
-        Add<ShareForSanta>(Obj("SantaShare"));
+        Host.Add<Canvas>(shareCanvas);
+        Host.Add<ShareHelper>(shareCanvas);
+        Host.Add<Button>(Obj("ShareButton", shareCanvas));
+        Host.Add<ShareForSanta>(Obj("SantaShare"));
 
         // Main menu, the play button and the cross-promo popup.
         GameObject mainMenu = Obj("MainMenu");
         GameObject panel = Obj("MenuPanel", mainMenu);
-        PlayButtonOver playButton = Add<PlayButtonOver>(Obj("PlayButton", mainMenu));
-        Add<MainMenuController>(mainMenu, "mainMenu", panel, "playButton", playButton);
+        PlayButtonOver playButton = Host.Add<PlayButtonOver>(Obj("PlayButton", mainMenu));
+        Host.Add<MainMenuController>(mainMenu, "mainMenu", panel, "playButton", playButton);
         GameObject soundToggle = Obj("SoundToggle");
-        Add<SoundToggleManager>(soundToggle);
-        Add<Animation>(soundToggle);
+        Host.Add<SoundToggleManager>(soundToggle);
+        Host.Add<Animation>(soundToggle);
         GameObject crossPromo = Obj("CrossPromo");
         GameObject buttons = Obj("Buttons", crossPromo);
-        Button[] characterBtns = { Add<Button>(Obj("Knight", buttons)), Add<Button>(Obj("Ghost", buttons)) };
+        Button[] characterBtns = { Host.Add<Button>(Obj("Knight", buttons)), Host.Add<Button>(Obj("Ghost", buttons)) };
         foreach (Button b in characterBtns)
             b.gameObject.AddComponent<Image>();
-        Add<ClosePopUp>(crossPromo, "returnMenu", crossPromo);
-        Add<TweenPosition>(crossPromo, "to", new Vector3(0, 10, 0));
-        Add<TweenPosition>(crossPromo, "to", new Vector3(0, -10, 0));
-        Add<CrossPromoPopUp>(crossPromo, "downloadColor", new Color(0, 1, 0, 1), "collectCollor", new Color(1, 1, 0, 1),
+        Host.Add<ClosePopUp>(crossPromo, "returnMenu", crossPromo);
+        Host.Add<TweenPosition>(crossPromo, "to", new Vector3(0, 10, 0));
+        Host.Add<TweenPosition>(crossPromo, "to", new Vector3(0, -10, 0));
+        Host.Add<CrossPromoPopUp>(crossPromo, "downloadColor", new Color(0, 1, 0, 1), "collectCollor", new Color(1, 1, 0, 1),
             "dText", Label("Download", crossPromo, "download"), "cText", Label("Collect", crossPromo, "collect"),
             "otherMenu", raycaster, "characterBtns", characterBtns, "nGuiPopUp", dialog);
-        Button music = Add<Button>(Obj("MusicButton", panel));
+        Button music = Host.Add<Button>(Obj("MusicButton", panel));
         music.gameObject.AddComponent<Image>();
-        Button sound = Add<Button>(Obj("SoundButton", panel));
+        Button sound = Host.Add<Button>(Obj("SoundButton", panel));
         sound.gameObject.AddComponent<Image>();
-        Add<MainMenuGUI46>(panel, "TapControl", Host.Find("TapControl"), "musicBtn", music, "soundBtn", sound,
-            "crossPromoIconCheck", crossPromo.GetComponent<CrossPromoPopUp>(), "freeChars", Add<Button>(Obj("FreeChars", panel)));
+        Host.Add<MainMenuGUI46>(panel, "TapControl", Host.Find("TapControl"), "musicBtn", music, "soundBtn", sound,
+            "crossPromoIconCheck", crossPromo.GetComponent<CrossPromoPopUp>(), "freeChars", Host.Add<Button>(Obj("FreeChars", panel)));
         GameObject tryIt = Obj("TryIt");
-        Add<Image>(tryIt);
-        Add<TryItBtn>(tryIt, "OnNormalColor", new Color(1, 1, 1, 1), "OnPressedColor", new Color(0.5f, 0.5f, 0.5f, 1), "nGuiPopUp", dialog, "isStoreMenuBtn", true);
+        Host.Add<Image>(tryIt);
+        Host.Add<TryItBtn>(tryIt, "OnNormalColor", new Color(1, 1, 1, 1), "OnPressedColor", new Color(0.5f, 0.5f, 0.5f, 1), "nGuiPopUp", dialog, "isStoreMenuBtn", true);
 
         // Tutorial skip, the character icons.
         GameObject skip = Obj("SkipButton", Obj("TutorPanel"));
-        Add<Animation>(skip);
-        Add<Button>(skip);
-        Add<SkipTutor>(skip, "ZombieGod", Host.Find("ZombieGod"));
+        Host.Add<Animation>(skip);
+        Host.Add<Button>(skip);
+        Host.Add<SkipTutor>(skip, "ZombieGod", Host.Find("ZombieGod"));
         GameObject icons = Obj("CharIcons");
         for (int i = 0; i < 3; i++)
             Obj("Icon" + i, icons);
-        Add<SortCharsIcon>(icons);
+        Host.Add<SortCharsIcon>(icons);
 
         // The runner and its companion.
         GameObject dog = Prefab("Dog");
-        Add<Animation>(dog);
+        Host.Add<Animation>(dog);
         Model(Obj("DogPelvis", dog), shader);
         GameObject hero = Obj("Hero", Obj("Runner"));
         Model(Obj("HeroPelvis", hero), shader);
-        Add<Animation>(hero);
-        Add<ScoobySwitcher>(hero, "scoobyCharacterPrefab", dog, "deadShader", dead, "previewShader", new Shader(), "blackShader", new Shader(), "gostShader", new Shader());
+        Host.Add<Animation>(hero);
+        Host.Add<ScoobySwitcher>(hero, "scoobyCharacterPrefab", dog, "deadShader", dead, "previewShader", new Shader(), "blackShader", new Shader(), "gostShader", new Shader());
 
         // Potion snakes in the trigger.
         GameObject bottle = Prefab("Bottle");
-        Add<SeeUcubeSc>(Box("SnakeSeer", null, Vector3.zero)).GetComponent<Collider>().isTrigger = true;
+        Host.Add<SeeUcubeSc>(Box("SnakeSeer", null, Vector3.zero)).GetComponent<Collider>().isTrigger = true;
         for (int i = 1; i <= 2; i++)
         {
             GameObject snake = Box("Snake" + i, null, new Vector3(i * 0.3f, 0, 0));
             snake.tag = "PothionSnake";
-            Add<PothionSnakeSc>(snake, "Bottle", bottle);
+            Host.Add<PothionSnakeSc>(snake, "Bottle", bottle);
         }
 
         // The shop transition.
         GameObject shop = Obj("ShopTrans");
-        Add<Camera>(shop);
-        Add<ShopTransSceneSc>(shop, "TextHolder", Add<GUITexture>(Obj("ShopText")).transform, "LoadingHolder", Add<GUIText>(Obj("Loading")).transform);
+        Host.Add<Camera>(shop);
+        Host.Add<ShopTransSceneSc>(shop, "TextHolder", Host.Add<GUITexture>(Obj("ShopText")).transform, "LoadingHolder", Host.Add<GUIText>(Obj("Loading")).transform);
 
         // What a build packs in Resources.
         foreach (string name in new[] { "12_Knight", "3_Ghost" })
         {
             GameObject character = Prefab(name);
-            Add<Animation>(character);
+            Host.Add<Animation>(character);
             Host.AddResource(name, character);
         }
         GameObject donat = Prefab("CharacterDonatPopUp");
-        Add<ClosePopUp>(donat);
+        Host.Add<ClosePopUp>(donat);
         Host.AddResource("CharacterDonatPopUp", donat);
 
         foreach (GameObject root in roots)

@@ -119,10 +119,6 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -93,20 +93,27 @@ namespace UnityHost
         }
 
         /// <summary>
-        /// Sets a field as a scene file sets an inspector field, private ones included.
+        /// Adds a component with its inspector fields set, as a scene file sets them: names and values
+        /// in pairs, private fields included.
         /// </summary>
-        public static void Set(object target, string field, object value)
+        public static T Add<T>(GameObject go, params object[] fields) where T : Component
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            T c = go.AddComponent<T>();
+            for (int i = 0; i < fields.Length; i += 2)
             {
-                System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (f != null)
+                for (Type t = typeof(T); ; t = t.BaseType)
                 {
-                    f.SetValue(target, value);
-                    return;
+                    if (t == null)
+                        throw new MissingFieldException(typeof(T).Name, (string)fields[i]);
+                    System.Reflection.FieldInfo f = t.GetField((string)fields[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                    if (f != null)
+                    {
+                        f.SetValue(c, fields[i + 1]);
+                        break;
+                    }
                 }
             }
-            throw new MissingFieldException(target.GetType().Name, field);
+            return c;
         }
 
         /// <summary>

@@ -100,7 +100,7 @@ public class AdsTests : SceneTest
     {
         Other("StoreKitEventListener");
         GameObject go = Obj("InApp");
-        InApp inApp = Add<InApp>(go, "crossProductIds", new[] { "0", "1", "2", "3" });
+        InApp inApp = Host.Add<InApp>(go, "crossProductIds", new[] { "0", "1", "2", "3" });
         Start(go);
         return inApp;
     }

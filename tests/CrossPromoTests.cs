@@ -23,7 +23,7 @@ public class CrossPromoTests : SceneTest
         menu = Obj("MainMenu");
         panel = Obj("Panel", menu);
         playButton = Obj("PlayButton", menu).AddComponent<PlayButtonOver>();
-        controller = Add<MainMenuController>(menu, "mainMenu", panel, "playButton", playButton);
+        controller = Host.Add<MainMenuController>(menu, "mainMenu", panel, "playButton", playButton);
         GameObject canvas = Obj("Canvas");
         raycaster = canvas.AddComponent<GraphicRaycaster>();
         raycaster.enabled = false;
@@ -35,10 +35,10 @@ public class CrossPromoTests : SceneTest
         promo = Obj("CrossPromo");
         GameObject buttons = Obj("Buttons", promo);
         images = new[] { Obj("Knight", buttons).AddComponent<Image>(), Obj("Icon", Obj("Group", buttons)).AddComponent<Image>() };
-        Add<ClosePopUp>(promo, "returnMenu", promo);
-        tween = Add<TweenPosition>(promo, "to", new Vector3(0, 10, 0), "duration", 0.5f, "callWhenFinished", "OnFadeEnd");
+        Host.Add<ClosePopUp>(promo, "returnMenu", promo);
+        tween = Host.Add<TweenPosition>(promo, "to", new Vector3(0, 10, 0), "duration", 0.5f, "callWhenFinished", "OnFadeEnd");
         promo.AddComponent<TweenPosition>().enabled = false;
-        return Add<CrossPromoPopUp>(promo, "downloadColor", Download, "forceDownloaded", forceDownloaded, "otherMenu", raycaster,
+        return Host.Add<CrossPromoPopUp>(promo, "downloadColor", Download, "forceDownloaded", forceDownloaded, "otherMenu", raycaster,
             "dText", Obj("Text", promo).AddComponent<Text>());
     }
 

@@ -83,13 +83,13 @@ public class GameTests : SceneTest
         Shader normal = new Shader(), dead = new Shader();
         GameObject dog = Prefab("Dog");
         dog.AddComponent<Animation>();
-        Add<Renderer>(Obj("DogPelvis", dog), "sharedMaterial", new Material(normal));
+        Host.Add<Renderer>(Obj("DogPelvis", dog), "sharedMaterial", new Material(normal));
         GameObject runner = Other("Runner");
         GameObject hero = Obj("Hero", runner);
         hero.SetActive(false);
-        Renderer heroRenderer = Add<Renderer>(Obj("HeroPelvis", hero), "sharedMaterial", new Material(normal));
+        Renderer heroRenderer = Host.Add<Renderer>(Obj("HeroPelvis", hero), "sharedMaterial", new Material(normal));
         Animation heroAnim = hero.AddComponent<Animation>();
-        ScoobySwitcher switcher = Add<ScoobySwitcher>(hero, "scoobyCharacterPrefab", dog, "deadShader", dead);
+        ScoobySwitcher switcher = Host.Add<ScoobySwitcher>(hero, "scoobyCharacterPrefab", dog, "deadShader", dead);
         Start(hero);
         Host.Run(Host.FrameTime);
 
@@ -124,7 +124,7 @@ public class GameTests : SceneTest
         GameObject bottle = Prefab("Bottle");
         bottle.AddComponent<Bottle>();
         GameObject seer = Obj("Seer");
-        Add<Collider>(seer, "isTrigger", true, "size", new Vector3(2, 2, 2));
+        Host.Add<Collider>(seer, "isTrigger", true, "size", new Vector3(2, 2, 2));
         seer.AddComponent<SeeUcubeSc>();
         GameObject[] snakes = new GameObject[3];
         for (int i = 0; i < snakes.Length; i++)
@@ -132,7 +132,7 @@ public class GameTests : SceneTest
             snakes[i] = Obj("Snake" + i);
             snakes[i].tag = "PothionSnake";
             snakes[i].AddComponent<Collider>();
-            Add<PothionSnakeSc>(snakes[i], "Bottle", bottle);
+            Host.Add<PothionSnakeSc>(snakes[i], "Bottle", bottle);
         }
         Start(seer, snakes[0]);
         Host.Run(0.2f);
@@ -158,7 +158,7 @@ public class GameTests : SceneTest
         shop.AddComponent<Camera>();
         GUITexture texture = Obj("Text").AddComponent<GUITexture>();
         GUIText loading = Obj("Loading").AddComponent<GUIText>();
-        Add<ShopTransSceneSc>(shop, "TextHolder", texture.transform, "LoadingHolder", loading.transform);
+        Host.Add<ShopTransSceneSc>(shop, "TextHolder", texture.transform, "LoadingHolder", loading.transform);
         Start(shop, texture.gameObject, loading.gameObject);
         Host.Run(Host.FrameTime);
 

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityHost;
 using Xunit;
 
 public class LocalizationTests : SceneTest
@@ -9,12 +10,12 @@ public class LocalizationTests : SceneTest
     public void LocalTextAndWrapShowTheValueForTheirKey()
     {
         GameObject label = Obj("Label");
-        LocalText text = Add<LocalText>(label, "m_Text", "play");
+        LocalText text = Host.Add<LocalText>(label, "m_Text", "play");
         GameObject wrap = Obj("Title");
-        Add<Text>(wrap, "m_Text", "title");
+        Host.Add<Text>(wrap, "m_Text", "title");
         wrap.AddComponent<LocalTextWrap>();
         GameObject mesh = Obj("Mesh");
-        Add<TextMesh>(mesh, "text", "play");
+        Host.Add<TextMesh>(mesh, "text", "play");
         mesh.AddComponent<LocalTextWrap>();
         Start(label, wrap, mesh);
 

@@ -13,9 +13,9 @@ public class MenuTests : SceneTest
         foreach (string name in new[] { "Sound", "Music" })
             Other(name).AddComponent<AudioSource>();
         GameObject panel = Obj("Menu");
-        music = Add<Image>(Obj("MusicButton", panel)).gameObject.AddComponent<Button>();
-        sound = Add<Image>(Obj("SoundButton", panel)).gameObject.AddComponent<Button>();
-        MainMenuGUI46 menu = Add<MainMenuGUI46>(panel, "TapControl", Other("TapControl"), "musicBtn", music, "soundBtn", sound);
+        music = Host.Add<Image>(Obj("MusicButton", panel)).gameObject.AddComponent<Button>();
+        sound = Host.Add<Image>(Obj("SoundButton", panel)).gameObject.AddComponent<Button>();
+        MainMenuGUI46 menu = Host.Add<MainMenuGUI46>(panel, "TapControl", Other("TapControl"), "musicBtn", music, "soundBtn", sound);
         Start(panel);
         return menu;
     }
@@ -139,9 +139,9 @@ public class MenuTests : SceneTest
             GameObject button = Obj(x < 0 ? "Ok" : "Cancel", go);
             button.transform.localPosition = new Vector3(x, 0, 0);
             button.AddComponent<Collider>();
-            Add<PopUpBtn>(button, "type", x < 0 ? PopUpBtn.Type.OK_BTN : PopUpBtn.Type.CANCEL_BTN);
+            Host.Add<PopUpBtn>(button, "type", x < 0 ? PopUpBtn.Type.OK_BTN : PopUpBtn.Type.CANCEL_BTN);
         }
-        PopUp popup = Add<PopUp>(go, "titleText", Obj("Title", go).AddComponent<TextMesh>(), "descrText", Obj("Text", go).AddComponent<TextMesh>(),
+        PopUp popup = Host.Add<PopUp>(go, "titleText", Obj("Title", go).AddComponent<TextMesh>(), "descrText", Obj("Text", go).AddComponent<TextMesh>(),
             "popUpCamera", cameraObject.AddComponent<Camera>());
         Start(cameraObject);
         List<string> calls = new List<string>();
@@ -169,7 +169,7 @@ public class MenuTests : SceneTest
     {
         NewGuiPopUp popup = Popup();
         GameObject rate = Obj("Rate");
-        Add<RateCallBacks>(rate, "guiPopUp", popup);
+        Host.Add<RateCallBacks>(rate, "guiPopUp", popup);
         Start(rate);
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal("Please, help your zombie\nto rate this game!", popup.transform.GetChild(1).GetComponent<Text>().text);
@@ -197,7 +197,7 @@ public class MenuTests : SceneTest
         Other("StatsDisplay");
         GameObject go = Obj("TryIt");
         Image image = go.AddComponent<Image>();
-        TryItBtn button = Add<TryItBtn>(go, "OnNormalColor", new Color(1, 1, 1, 1), "isStoreMenuBtn", true);
+        TryItBtn button = Host.Add<TryItBtn>(go, "OnNormalColor", new Color(1, 1, 1, 1), "isStoreMenuBtn", true);
         Start(go);
         Host.Run(Host.FrameTime);
         Assert.Equal(new Color(1, 1, 1, 1), image.material.GetColor("_Color"));
@@ -222,7 +222,7 @@ public class MenuTests : SceneTest
         GameObject skip = Obj("Skip", panel);
         Animation animation = skip.AddComponent<Animation>();
         Button button = skip.AddComponent<Button>();
-        SkipTutor skipTutor = Add<SkipTutor>(skip, "ZombieGod", Other("ZombieGod"));
+        SkipTutor skipTutor = Host.Add<SkipTutor>(skip, "ZombieGod", Other("ZombieGod"));
         Start(panel);
         Host.Run(6.9f);
         Assert.False(skip.activeSelf);

@@ -12,7 +12,7 @@ public class PoolTests : SceneTest
         {
             GameObject prefab = Prefab("Prefab" + i);
             prefabs[i] = prefab.AddComponent<AnyType>();
-            Add<Renderer>(prefab, "bounds", new Bounds(Vector3.zero, new Vector3(3, 1, 1)));
+            Host.Add<Renderer>(prefab, "bounds", new Bounds(Vector3.zero, new Vector3(3, 1, 1)));
         }
         return prefabs;
     }
@@ -30,7 +30,7 @@ public class PoolTests : SceneTest
         AnyType[] prefabs = Prefabs(2);
         GameObject holder = Obj("Holder");
         GameObject demo = Obj("DemoPool");
-        Add<DemoPool>(demo, "manyPrefabs", prefabs, "poolTempHolder", holder);
+        Host.Add<DemoPool>(demo, "manyPrefabs", prefabs, "poolTempHolder", holder);
         Start(holder, demo);
         Host.Run(Host.FrameTime);
 

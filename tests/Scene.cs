@@ -50,23 +50,15 @@ public abstract class SceneTest : IDisposable
         return Host.Asset(new GameObject(name));
     }
 
-    protected static T Add<T>(GameObject go, params object[] fields) where T : Component
-    {
-        T c = go.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2)
-            Host.Set(c, (string)fields[i], fields[i + 1]);
-        return c;
-    }
-
     protected static Text Label(GameObject parent, string text = "")
     {
-        return Add<Text>(Obj("Label", parent), "m_Text", text);
+        return Host.Add<Text>(Obj("Label", parent), "m_Text", text);
     }
 
     protected static NewGuiPopUp Popup()
     {
         GameObject go = Obj("Popup");
-        return Add<NewGuiPopUp>(go, "titleText", Label(go), "descrText", Label(go));
+        return Host.Add<NewGuiPopUp>(go, "titleText", Label(go), "descrText", Label(go));
     }
 
     protected static void Start(params GameObject[] roots)

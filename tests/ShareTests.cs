@@ -15,7 +15,7 @@ public class ShareTests : SceneTest
         popup = Popup();
         GameObject go = Obj(name);
         go.AddComponent<Camera>();
-        DataSender sender = Add<DataSender>(go, "dataSenderPopUp", popup);
+        DataSender sender = Host.Add<DataSender>(go, "dataSenderPopUp", popup);
         Start(go);
         Host.Run(Host.FrameTime);
         return sender;
@@ -107,7 +107,7 @@ public class ShareTests : SceneTest
         DataSender sender = Sender();
         GameObject canvas = Obj("Canvas");
         Canvas c = canvas.AddComponent<Canvas>();
-        Add<ShareHelper>(canvas, "isUseShare", false);
+        Host.Add<ShareHelper>(canvas, "isUseShare", false);
         Start(canvas);
 
         sender.PreMakeScreenShoot(true);
