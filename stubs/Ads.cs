@@ -62,6 +62,11 @@ namespace ChartboostSDK
         {
             Host.Post(() =>
             {
+                if (!hasAds)
+                {
+                    Cache(location, didCacheInterstitial, didFailToLoadInterstitial);
+                    return;
+                }
                 UnityEngine.Debug.Log("Chartboost: interstitial shown at " + location);
                 if (didDisplayInterstitial != null)
                     didDisplayInterstitial(location);

@@ -39,6 +39,11 @@ namespace UnityEngine
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            // Reads from the active render texture, else the screen.
+            RenderTexture target = RenderTexture.active;
+            int targetWidth = target != null ? target.width : Screen.width, targetHeight = target != null ? target.height : Screen.height;
+            if (source.x < 0 || source.y < 0 || System.Math.Round(source.x + source.width) > targetWidth || System.Math.Round(source.y + source.height) > targetHeight)
+                Debug.LogError("Trying to read pixel out of bounds");
         }
 
         public void Apply()

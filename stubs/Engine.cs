@@ -25,9 +25,10 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
+        // As in Unity, a component made with new rather than AddComponent has no object and counts as null.
         static bool IsNull(Object o)
         {
-            return (object)o == null || o.destroyed;
+            return (object)o == null || o.destroyed || (o is Component && ((Component)o).go == null);
         }
 
         public static bool operator ==(Object a, Object b)

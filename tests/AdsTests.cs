@@ -36,6 +36,14 @@ public class AdsTests : SceneTest
         Assert.Equal(0f, frozen);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(ads.isChartBostOnScreen);
+
+        Chartboost.cacheInterstitial(CBLocation.MainMenu);
+        Host.Run(Host.FrameTime);
+        Chartboost.hasAds = false;
+        ads.ShowUpInterstitial();
+        Host.Run(0.2f);
+        Assert.Contains("didFailedInterstitial", Log);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -79,7 +87,14 @@ public class AdsTests : SceneTest
         ads.ShowRewardVideo(watched => rewards.Add(watched));
         Host.Run(0.1f);
         Assert.Contains("Supersonic: rewarded video shown", Log);
-        Assert.Equal(new[] { true, true, true }, rewards);
+
+        ads.ShowRewardVideo(watched => rewards.Add(watched));
+        SupersonicEvents.onRewardedVideoAdClosedEvent();
+        Host.Run(0.1f);
+        SupersonicEvents.onVideoAvailabilityChangedEvent(false);
+        Assert.False(ads.ShowRewardVideo(watched => rewards.Add(watched)));
+        Host.Run(0.1f);
+        Assert.Equal(new[] { true, true, true, false }, rewards);
     }
 
     [Fact]

@@ -34,8 +34,8 @@ public class PoolTests : SceneTest
         Start(holder, demo);
         Host.Run(Host.FrameTime);
 
-        // 10 + 10 prewarmed, 10 more for the second list, whose full pool destroys the copy given to it.
-        Assert.Equal(29, holder.transform.childCount);
+        // 10 + 10 prewarmed, 10 more for the second list; each copy taken goes back to its own pool.
+        Assert.Equal(30, holder.transform.childCount);
         foreach (Transform copy in holder.transform)
         {
             Assert.False(copy.gameObject.activeSelf);
@@ -88,7 +88,7 @@ public class PoolTests : SceneTest
         Assert.True(first == null && made == null);
         Assert.Equal(4, holder.transform.childCount);
 
-        PoolObject<AnyType>.MakePool(3, holder.transform, prefab, 2);
+        Assert.True(PoolObject<AnyType>.MakePool(3, holder.transform, prefab, 2) != null);
         Assert.Equal(6, holder.transform.childCount);
     }
 }

@@ -96,6 +96,18 @@ public class ShareTests : SceneTest
         Assert.Contains(".putExtra(android.content.Intent.EXTRA_TEXT, ", Log);
         Assert.Contains("#zombierun", Log);
         Assert.Contains("android.net.Uri.parse(file:///" + png, Log);
+
+        UnityEngine.Object.Destroy(GameObject.Find("DeathStatsCamera"));
+        Host.Add<DataSender>(main);
+        GameObject pauseScreen = Obj("PauseCanvas");
+        pauseScreen.AddComponent<Canvas>();
+        pauseScreen.AddComponent<ShareHelper>();
+        Button pauseButton = Obj("Share", pauseScreen).AddComponent<Button>();
+        Start(pauseScreen);
+        Host.Run(0.6f);
+        File.Delete(png);
+        pauseButton.onClick.Invoke();
+        Assert.True(File.Exists(png));
     }
 
     [Fact]
@@ -110,6 +122,7 @@ public class ShareTests : SceneTest
         Host.Add<ShareHelper>(canvas, "isUseShare", false);
         Start(canvas);
 
+        sender._camera.rect = new Rect(0, 0.5f, 1, 0.5f);
         sender.PreMakeScreenShoot(true);
         Assert.NotNull(sender.lastPreMakeRenderTex);
         Assert.Null(sender._camera.targetTexture);
@@ -122,6 +135,7 @@ public class ShareTests : SceneTest
         Host.Run(0.2f);
         Assert.False(shared);
         Assert.Same(mainCamera, c.worldCamera);
+        Assert.DoesNotContain("out of bounds", Log);
     }
 
     GameObject Santa()

@@ -264,7 +264,7 @@ public class CommercialController : Singleton<CommercialController>
         Debug.Log("RewardedVideoAdClosedEvent");   
         if (_rewardReturn != null)
         {
-            _rewardReturn(true);
+            _rewardReturn(false);
         }
 
         _rewardReturn = null;
@@ -288,7 +288,7 @@ public class CommercialController : Singleton<CommercialController>
         {
             rewardReturn = DefaultRewardCallBack;
         }
-        bool res = true;
+        bool res = false;
         if (isCharRewardLoaded)
         {
             isCharRewardComplited = false;
@@ -310,11 +310,13 @@ public class CommercialController : Singleton<CommercialController>
             };
                 
             Advertisement.Show(null, o);            
+            res = true;
         }
         else if (supersonicRewarded)
         {
             _rewardReturn = rewardReturn;
             Supersonic.Agent.showRewardedVideo();
+            res = true;
         }
 
         CacheRewardVideo();
@@ -355,6 +357,8 @@ public class CommercialController : Singleton<CommercialController>
     private void didFailedInterstitial(CBLocation location, CBImpressionError error)
     {
         Debug.Log("didFailedInterstitial: " + error.ToString());
+        Time.timeScale = 1.0f;
+        Time.fixedDeltaTime = 0.02f * Time.timeScale;
     }
     
 

@@ -280,7 +280,7 @@ public class DataSender : MonoBehaviour
         Rect viewPort = _camera.rect;
         // Trims 1% of screen height at the bottom edge of the viewport, starting 0.01 above
         // viewport.y.
-        screenShot.ReadPixels(new Rect(0, (viewPort.y + 0.01f) * Screen.height, Screen.width, (viewPort.y + viewPort.height - 0.01f) * Screen.height), 0, 0);
+        screenShot.ReadPixels(new Rect(0, (viewPort.y + 0.01f) * Screen.height, Screen.width, (viewPort.height - 0.01f) * Screen.height), 0, 0);
         screenShot.Apply();
         RenderTexture.active = null;
 

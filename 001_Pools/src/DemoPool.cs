@@ -20,7 +20,7 @@ public class DemoPool : MonoBehaviour
         poolSelf.AddToPool(temp); // возвращаем объект обратно в пул
         //--------пул объедтків одного типу (стосовно gameobject це буде той самий префаб)-------
         Pools.PoolList<Pools.AnyTypePool, AnyType> tempColliderPool2 = new Pools.PoolList<Pools.AnyTypePool, AnyType>(manyPrefabs[0], poolTempHolder, 10, 10);
-        pool = tempColliderPool.GetPool(); //вытаскиваем первый список объектов
+        pool = tempColliderPool2.GetPool(); //вытаскиваем первый список объектов
         temp = pool.GetObject(this.transform);
         poolSelf = tempColliderPool2.GetPoolByObject(temp);
         poolSelf.AddToPool(temp);

@@ -72,7 +72,7 @@ string formatString = (UnityEngine.Random.Range(0, 3) == 0)
 
 GameObject cameraDeathGO = GameObject.Find("DeathStatsCamera");
 
-if (statCamera == null)
+if (statCamera == null && cameraDeathGO != null)
 {
     statCamera = cameraDeathGO.GetComponent<Camera>();
 }

@@ -143,7 +143,9 @@ namespace Pools
 
         public static PoolObject<T> MakePool(int filledSize, Transform parent, Component prefab, int poolSize)
         {
-            PoolObject<T> poolObj = new PoolObject<T>(filledSize, parent, prefab, poolSize); //добавлять
+            PoolObject<T> poolObj = parent.gameObject.AddComponent<PoolObject<T>>(); //добавлять
+            poolObj.poolSize = poolSize;
+            poolObj.FillPool(filledSize, parent, prefab);
 
             return poolObj;
         }
