@@ -185,5 +185,13 @@ public class ShareTests : SceneTest
         Host.Run(0.2f);
         Assert.False(santa.activeSelf);
         Assert.Equal("StatScene", Application.loadedLevelName);
+
+        UnityEngine.Object.Destroy(GameObject.Find("DeathStatsCamera"));
+        Host.Add<DataSender>(GameObject.Find("Main Camera"));
+        GameObject pauseSanta = Obj("PauseSanta");
+        Start(pauseSanta);
+        Host.Run(Host.FrameTime);
+        pauseSanta.AddComponent<ShareForSanta>().ShareBtn();
+        Assert.Equal(3, Log.Split("createChooser(").Length);
     }
 }

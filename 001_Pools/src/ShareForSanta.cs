@@ -96,7 +96,7 @@ public class ShareForSanta : MonoBehaviour {
 
         GameObject cameraDeathGO = GameObject.Find("DeathStatsCamera");
 
-        if (statCamera == null)
+        if (statCamera == null && cameraDeathGO != null)
         {
             statCamera = cameraDeathGO.GetComponent<Camera>();
         }
