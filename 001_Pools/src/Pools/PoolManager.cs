@@ -143,9 +143,7 @@ namespace Pools
 
         public static PoolObject<T> MakePool(int filledSize, Transform parent, Component prefab, int poolSize)
         {
-            PoolObject<T> poolObj = parent.gameObject.AddComponent<PoolObject<T>>(); //добавлять
-            poolObj.poolSize = poolSize;
-            poolObj.FillPool(filledSize, parent, prefab);
+            PoolObject<T> poolObj = PoolList<PoolObject<T>, T>.Create(prefab as T, parent.gameObject, filledSize, poolSize); //добавлять
 
             return poolObj;
         }
