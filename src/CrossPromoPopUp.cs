@@ -61,21 +61,21 @@ public class CrossPromoPopUp : MonoBehaviour
         {
             for (int i = 0; i < t.childCount; i++)
             {
-                Image txt = t.GetChild(i).GetComponent<Image>();
-                if (txt != null)
+                Image image = t.GetChild(i).GetComponent<Image>();
+                if (image != null)
                 {
-                    txt.color = color;
+                    image.color = color;
                 }
                 else
                 {
-                    Transform tt = t.GetChild(i);
-                    if (tt != null)
+                    Transform child = t.GetChild(i);
+                    if (child != null)
                     {
-                        for (int j = 0; j < tt.childCount; j++)
+                        for (int j = 0; j < child.childCount; j++)
                         {
                             // A grandchild with no Image throws NullReferenceException here.
-                            Image txtt = tt.GetChild(j).GetComponent<Image>();
-                            txtt.color = color;
+                            Image childImage = child.GetChild(j).GetComponent<Image>();
+                            childImage.color = color;
                         }
                     }
                 }

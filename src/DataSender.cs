@@ -131,8 +131,8 @@ public class DataSender : MonoBehaviour
 
     private void RateTheGame(string androidId, string iosID)
     {
-        AndroidJavaClass theClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uri = theClass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + androidId);
+        AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+        AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + androidId);
 
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
@@ -162,8 +162,8 @@ public class DataSender : MonoBehaviour
 
         // Start time used by OnApplicationPause to measure how long the player stayed on the page.
         dt = DateTime.Now;
-        AndroidJavaClass theClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uri = theClass.CallStatic<AndroidJavaObject>("parse", "https://www.facebook.com/torritix");
+        AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+        AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", "https://www.facebook.com/torritix");
 
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
@@ -178,16 +178,14 @@ public class DataSender : MonoBehaviour
 		isShareCheck = true;
     }
 
-	void OnApplicationPause(bool focusStatus)
+	void OnApplicationPause(bool pauseStatus)
 	{
 		// The time away is measured from dt, which is only set when the page is opened.
-		DateTime dt2 = DateTime.Now;
-		
-		TimeSpan ts = dt2 - dt;
+		TimeSpan ts = DateTime.Now - dt;
 
-		// Only runs when the app is paused after a like attempt; the 0.1 s floor ignores a pause
+		// Only runs when the app resumes after a like attempt; the 0.1 s floor ignores a resume
 		// reported immediately.
-		if (isShareCheck && !focusStatus && ts.TotalSeconds > 0.1f && isStartRate)
+		if (isShareCheck && !pauseStatus && ts.TotalSeconds > 0.1f && isStartRate)
 		{
 			PlayerPrefs.SetInt("TryFB", 0);
 			// For example, leaving for 8 s grants the reward, while 5 s shows the failure message.

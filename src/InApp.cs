@@ -63,7 +63,7 @@ public class InApp : Singleton<InApp>
 
                     if (productList != null)
                     {
-                        productList.Sort(CompareListByName);
+                        productList.Sort(CompareListById);
                         products = new List<IAPProduct>(productList);
 
                         Debug.Log("Send products");
@@ -100,7 +100,7 @@ public class InApp : Singleton<InApp>
     /// <summary>
     /// Sorts products by id in ordinal-style string order, so "10" comes before "9".
     /// </summary>
-    private static int CompareListByName(IAPProduct i1, IAPProduct i2)
+    private static int CompareListById(IAPProduct i1, IAPProduct i2)
     {
         return i1.productId.CompareTo(i2.productId);
     }
@@ -153,17 +153,17 @@ public class InApp : Singleton<InApp>
         _showDialogCallback = showDialogCallback;
     }
 
-    public void AddCallbackForPurchace(string productId, PurchaseAction PurchaseAction)
+    public void AddCallbackForPurchace(string productId, PurchaseAction purchaseAction)
     {
         Debug.LogError("***8");
         // A later registration for the same id replaces the earlier callback.
         if (!purchaseEvent.ContainsKey(productId))
         {
-            purchaseEvent.Add(productId, PurchaseAction);
+            purchaseEvent.Add(productId, purchaseAction);
         }
         else
         {
-            purchaseEvent[productId] = PurchaseAction;
+            purchaseEvent[productId] = purchaseAction;
         }
     }
 
@@ -273,7 +273,7 @@ public class InApp : Singleton<InApp>
 
             if (productList != null)
             {
-                productList.Sort(CompareListByName);
+                productList.Sort(CompareListById);
                 products = new List<IAPProduct>(productList);
 
                 Debug.Log("Send products");

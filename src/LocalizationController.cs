@@ -17,7 +17,7 @@ public class LocalizationController : Singleton<LocalizationController>
     /// First tries the file named after the device language, for example Localization_French.xml,
     /// and falls back to Localization.xml if nothing was read.
     /// </summary>
-    void MoveFileTopresistPath()
+    void ReadLocalizationFile()
     {
         SystemLanguage language = Application.systemLanguage;
 
@@ -27,7 +27,7 @@ public class LocalizationController : Singleton<LocalizationController>
         // exception from the fallback is not caught.
         try
         {
-            CheckFileByPath(locPath);
+            ReadFileByPath(locPath);
         }
         catch (System.Exception)
         {
@@ -36,11 +36,11 @@ public class LocalizationController : Singleton<LocalizationController>
         if (string.IsNullOrEmpty(fileLocals))
         {
             locPath = Path.Combine(Application.streamingAssetsPath, "Localization/Localization.xml");
-            CheckFileByPath(locPath);
+            ReadFileByPath(locPath);
         }
     }
 
-    void CheckFileByPath(string filePath)
+    void ReadFileByPath(string filePath)
     {
         // Paths with a scheme, such as the jar-packed StreamingAssets on Android, cannot be read
         // with File, so WWW is used and polled on this thread until done.
@@ -63,7 +63,7 @@ public class LocalizationController : Singleton<LocalizationController>
     {
         int loadedLines = 0;
 
-        MoveFileTopresistPath();
+        ReadLocalizationFile();
 
         // If both files were empty or missing, fileLocals is null and Split throws here.
         string[] lines = fileLocals.Split('\n');

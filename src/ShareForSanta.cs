@@ -70,14 +70,14 @@ public class ShareForSanta : MonoBehaviour {
     public void ShareBtn()
     {
         Debug.LogError("*** Share");
-        MyFunction();
+        ShareScreenshot();
     }
 
 
     /// <summary>
     /// Setting "Ch_13" to 1 before sharing stops ShowSantaShare from offering again.
     /// </summary>
-    void MyFunction()
+    void ShareScreenshot()
     {
         PlayerPrefs.SetInt("StartSantaShare",0);
         PlayerPrefs.SetInt("Ch_13", 1);

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// screenshot.
 /// </summary>
 public class ShareHelper : MonoBehaviour {
-	private Canvas c;
+	private Canvas canvas;
 
     private Camera statCamera;
     private Camera mCamera;
@@ -15,7 +15,7 @@ public class ShareHelper : MonoBehaviour {
     [SerializeField] private string cameraName="PauseCamera";
 
     void Start () {
-		c = GetComponent<Canvas>();
+		canvas = GetComponent<Canvas>();
         TryToSetCamera();
     }
 
@@ -25,21 +25,21 @@ public class ShareHelper : MonoBehaviour {
     /// </summary>
     void TryToSetCamera()
     {
-        c = GetComponent<Canvas>();
-        if (c.worldCamera == null)
+        canvas = GetComponent<Canvas>();
+        if (canvas.worldCamera == null)
         {
             // Looks for cameraName first (default "PauseCamera"), then "Main Camera".
             var pauseCameraGo = GameObject.Find(cameraName);
             if (pauseCameraGo != null)
             {
-                c.worldCamera = pauseCameraGo.GetComponent<Camera>();
+                canvas.worldCamera = pauseCameraGo.GetComponent<Camera>();
             }
             else
             {
                 var mainCameraGo = GameObject.Find("Main Camera");
                 if (mainCameraGo != null)
                 {
-                    c.worldCamera = mainCameraGo.GetComponent<Camera>();
+                    canvas.worldCamera = mainCameraGo.GetComponent<Camera>();
 
                 }
             }
@@ -52,13 +52,13 @@ public class ShareHelper : MonoBehaviour {
             var btn = GetComponentInChildren<Button>();
             btn.onClick.AddListener(() =>
             {
-                MyFunction();
+                ShareScreenshot();
             });
         }
 
     }
 
-void MyFunction()
+void ShareScreenshot()
 {
        
         int lastDistance = PlayerPrefs.GetInt("Chal_LastScore", 0);
