@@ -39,15 +39,13 @@ public class BoolEnc {
         int s = int.Parse(splited[3]);
         int m = int.Parse(splited[4]);
 
-    var ie = new BoolEnc
+    return new BoolEnc
     {
         value = new Pvalue<int>(v),
         antiValue = a,
         shifter = s,
         mask = m
     };
-
-    return ie;
     }
 
     /// <summary>

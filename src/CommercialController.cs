@@ -124,10 +124,8 @@ public class CommercialController : Singleton<CommercialController>
             int Value = PlayerPrefs.GetInt("ChallengesValueDay" + Progression.ToString());            
             string[] arr = ChallangeDatabaseLines[TypeDay].Split("\n"[0], ","[0]);
             int _v = PlayerPrefs.GetInt(arr[1] + "Day");
-            string _Day = _v.ToString() + "/" + Value.ToString();
             string[] need = arr[0].Split(" "[0]);
             string _need = need[0] + " " + Value + " " + need[1];
-            string procent = string.Empty + ((float)_v / Value) * 100;
             if (_v >= Value)
             {                
                 Singleton<Notification>.Instance.MakeNotification("Zombie Run Day " + Progression + ": ", string.Empty, "'" + _need + "'waits for you!", 103680008, 1);

@@ -142,7 +142,7 @@ public class CrossPromoPopUp : MonoBehaviour
         mainMenu.mainMenu.SetActive(false);
         mainMenu._currentMainMenu = MainMenuController.mainMenuKey.FROMNULLMENU;
         // A new CharacterDonatPopUp is made under the main menu and told to close itself.
-        GameObject _characterDonatPopUp = GameObject.Instantiate((GameObject)Resources.Load("CharacterDonatPopUp"), transform.position, transform.rotation) as GameObject;
+        GameObject _characterDonatPopUp = GameObject.Instantiate(Resources.Load("CharacterDonatPopUp"), transform.position, transform.rotation) as GameObject;
         _characterDonatPopUp.transform.SetParent(mainMenu.transform, false);
         _characterDonatPopUp.GetComponent<ClosePopUp>().returnMenu = _characterDonatPopUp;
     }   

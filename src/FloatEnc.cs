@@ -162,8 +162,7 @@ public class FloatEnc {
                 Debug.LogError("variable was infected");
             }
         }
-        FloatEnc b = new FloatEnc(nextValue);
-        return b;
+        return new FloatEnc(nextValue);
 
     }
     public override bool Equals(object obj)
@@ -181,7 +180,7 @@ public class FloatEnc {
     /// </summary>
     public override int GetHashCode()
     {
-        return (int)((float)decode(value) * 1000);
+        return (int)(decode(value) * 1000);
     }
     public static implicit operator FloatEnc(int x) {
         return new FloatEnc(x);
@@ -206,22 +205,18 @@ public class FloatEnc {
     /// or NaN and does not throw.
     /// </summary>
     public static FloatEnc operator *(FloatEnc v, FloatEnc v2) {
-        float v3 = v.GetValue() * v2.GetValue();
-        FloatEnc b = new FloatEnc(v3);
-        return b;
+        return new FloatEnc(v.GetValue() * v2.GetValue());
     }
     public static FloatEnc operator /(FloatEnc v, FloatEnc v2) {
-        float v3 = v.GetValue() / v2.GetValue();
-        FloatEnc b = new FloatEnc(v3);
-        return b;
+        return new FloatEnc(v.GetValue() / v2.GetValue());
     }
     public static FloatEnc operator +(FloatEnc v, int v2) {
-      return  operatorHelper(v, (float)v2);
+      return  operatorHelper(v, v2);
     }
     public static FloatEnc operator +(FloatEnc v, float v2)
     {
     
-        return operatorHelper(v, (float)v2);
+        return operatorHelper(v, v2);
     }
     public static FloatEnc operator -(FloatEnc v, int v2) {
     
@@ -232,7 +227,7 @@ public class FloatEnc {
     {
 
 
-        return operatorHelper(v, -(float)v2);
+        return operatorHelper(v, -v2);
     }
     /// <summary>
     /// The threshold of the left operand applies, and the result again has no limit.
@@ -248,8 +243,7 @@ public class FloatEnc {
                 Debug.LogError("variable was infected");
             }
         }
-        FloatEnc b = new FloatEnc(nextValue);
-        return b;
+        return new FloatEnc(nextValue);
 
     }
     /// <summary>
@@ -262,9 +256,7 @@ public class FloatEnc {
         return v;
     }
     public static FloatEnc operator -(FloatEnc v, FloatEnc v2) {
-        float v3 = v.GetValue() - v2.GetValue();
-        FloatEnc b = new FloatEnc(v3);
-        return b;
+        return new FloatEnc(v.GetValue() - v2.GetValue());
     }
     public static FloatEnc operator --(FloatEnc v) {
         float lastValue = v.decode(v.value);

@@ -45,12 +45,10 @@ public class InApp : Singleton<InApp>
 	public void ReCall()
 	{
         Debug.LogError("***2");
-        string key = androidKey;
-
         if (!isConnected)
         {
             isConnected = true;
-            IAP.init(key);
+            IAP.init(androidKey);
             IAP.requestProductData(crossProductIds, crossProductIds, productList =>
             {
                 isConnected = false;

@@ -153,8 +153,7 @@ public class IntEnc
         }
 
         // The result uses the default threshold -1, so the limit does not carry over to the sum.
-        IntEnc n = new IntEnc(res);
-        return n;
+        return new IntEnc(res);
     }
 
     public override bool Equals(object obj)

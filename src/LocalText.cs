@@ -19,8 +19,7 @@ public class LocalText : Text
             isLocalCheck = true;
             if (LocalizationController.Instance != null)
             {
-                string str = LocalizationController.Instance.GetStr(text);
-                base.text = str;
+                base.text = LocalizationController.Instance.GetStr(text);
             }
         }
     }

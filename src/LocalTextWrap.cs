@@ -35,11 +35,9 @@ public class LocalTextWrap : MonoBehaviour
             {
                 if (textComponent != null)
                 {
-                    string str = LocalizationController.Instance.GetStr(textComponent.text);
-                    textComponent.text = str;
+                    textComponent.text = LocalizationController.Instance.GetStr(textComponent.text);
                 } else {
-                    string str = LocalizationController.Instance.GetStr(textMeshComponent.text);
-                    textMeshComponent.text = str;
+                    textMeshComponent.text = LocalizationController.Instance.GetStr(textMeshComponent.text);
                 }
             }
         }

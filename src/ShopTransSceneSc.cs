@@ -16,11 +16,10 @@ public class ShopTransSceneSc : MonoBehaviour
         Adunion4Unity.Instance.ShowFullScreenAd("21");
         Debug.LogError("*** Location21");
         Vector3 screenCenter = this.camera.ViewportToScreenPoint(new Vector3(0.5f, 0.5f, 1));
-        Vector3 MMOpterPos = screenCenter;
         // The side length is the centre's x, half the screen width, giving a centred square: on
         // 1280x720 the inset is (320, 40, 640, 640).
-        MMOpterPos.z = MMOpterPos.x;
-        ((GUITexture) TextHolder.GetComponent(typeof(GUITexture))).pixelInset = new Rect(MMOpterPos.x - MMOpterPos.z * 0.5f, MMOpterPos.y - MMOpterPos.z * 0.5f, MMOpterPos.z, MMOpterPos.z);
+        screenCenter.z = screenCenter.x;
+        ((GUITexture) TextHolder.GetComponent(typeof(GUITexture))).pixelInset = new Rect(screenCenter.x - screenCenter.z * 0.5f, screenCenter.y - screenCenter.z * 0.5f, screenCenter.z, screenCenter.z);
         Resources.UnloadUnusedAssets();
         Application.LoadLevel("StoreKitTestScene33");
     }

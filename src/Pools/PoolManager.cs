@@ -143,9 +143,7 @@ namespace Pools
 
         public static PoolObject<T> MakePool(int filledSize, Transform parent, Component prefab, int poolSize)
         {
-            PoolObject<T> poolObj = PoolList<PoolObject<T>, T>.Create(prefab as T, parent.gameObject, filledSize, poolSize); //добавлять
-
-            return poolObj;
+            return PoolList<PoolObject<T>, T>.Create(prefab as T, parent.gameObject, filledSize, poolSize); //добавлять
         }
 
         private void AddPrefabPref(T obj)
