@@ -76,7 +76,7 @@ public class BoolEnc {
     /// is written again.
     /// </summary>
     private void insurance(int _value) {
-        mask = UnityEngine.Random.Range(1073741823, int.MaxValue);
+        mask = UnityEngine.Random.Range(int.MaxValue / 2, int.MaxValue);
         shifter = UnityEngine.Random.Range(-100000, 100000);
         value = new Pvalue<int>(encode(_value));
         antiValue = ~value.value;

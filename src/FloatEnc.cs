@@ -99,10 +99,10 @@ public class FloatEnc {
     }
 
     /// <summary>
-    /// Shifter is redrawn from [-100, 100) and mask from [1073741823, int.MaxValue) on every write.
+    /// Shifter is redrawn from [-100, 100) and mask from [int.MaxValue / 2, int.MaxValue) on every write.
     /// </summary>
     private void insurance(float _value) {
-        mask = UnityEngine.Random.Range(1073741823, int.MaxValue);
+        mask = UnityEngine.Random.Range(int.MaxValue / 2, int.MaxValue);
         shifter = UnityEngine.Random.Range(-100, 100);
         value = new Pvalue<float>(encode(_value));
         antiValue = -value.value;

@@ -67,7 +67,7 @@ public class MainMenuGUI46 : MonoBehaviour
         // it on.
         if (PlayerPrefs.GetInt("SoundOn") > 0.5f)
         {
-            soundBtn.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            soundBtn.GetComponent<Image>().color = Color.white;
             // The "Sound" object is looked up by name on every call; if it is missing from the
             // scene this throws.
             GameObject.Find("Sound").audio.enabled = true;
@@ -170,7 +170,7 @@ public class MainMenuGUI46 : MonoBehaviour
                 PlayerPrefs.Save();
             }
 
-            musicBtn.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            musicBtn.GetComponent<Image>().color = Color.white;
 
             GameObject.Find("Music").audio.enabled = true;
             GameObject.Find("Music").SendMessage("SetSoundActive", true);
@@ -211,7 +211,7 @@ public class MainMenuGUI46 : MonoBehaviour
                 PlayerPrefs.SetInt("SoundOn", 1);
                 PlayerPrefs.Save();
             }
-            soundBtn.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+            soundBtn.GetComponent<Image>().color = Color.white;
 
             GameObject.Find("Sound").audio.enabled = true;
             GameObject.Find("Sound").SendMessage("SetSoundActive", true);

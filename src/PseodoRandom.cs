@@ -30,14 +30,14 @@ public class PseodoRandom
 
         // long math wraps silently. The mask keeps 0..2^31-1, and dividing by 2^30 gives [0,2), so
         // the result is in (-1,1].
-        return 1.0 - ((x * (x * x * 15731 + 789221) + 1376312589) & 2147483647) / 1073741824.0; //переносим в вещественный диапазон [-1;1]
+        return 1.0 - ((x * (x * x * 15731 + 789221) + 1376312589) & int.MaxValue) / 1073741824.0; //переносим в вещественный диапазон [-1;1]
     }
 
     //диапазон - [0,1]
     public static double NoiseX01(long x)
     {
         x = (seed + ((downSeed + x) << 13)+ upperSeed) ^ x;
-        double result = 1.0 - ((x * (x * x * 15731 + 789221) + 1376312589) & 2147483647) / 1073741824.0; //переносим в вещественный диапазон [-1;1]
+        double result = 1.0 - ((x * (x * x * 15731 + 789221) + 1376312589) & int.MaxValue) / 1073741824.0; //переносим в вещественный диапазон [-1;1]
         result = result > 0 ? result : -result;
 
         // The absolute value lies in [0,1]; the modulo turns exactly 1.0 into 0.
@@ -59,7 +59,7 @@ public class PseodoRandom
         //для избавления от повторений
         x = (x << 13) ^ x;
 
-        return 1.0 - ((x * (x * x * 15731 + 789221) + 1376312589) & 2147483647) / 1073741824.0; //переносим в вещественный диапазон [-1;1]
+        return 1.0 - ((x * (x * x * 15731 + 789221) + 1376312589) & int.MaxValue) / 1073741824.0; //переносим в вещественный диапазон [-1;1]
     }
 
     //диапазон - [-1,1]
@@ -70,7 +70,7 @@ public class PseodoRandom
         //для избавления от повторений
         noise = (noise << 13) ^ noise;
 
-        long finalVal = (noise * (noise * noise * 15731 + 789221) + 1376312589) & 2147483647;
+        long finalVal = (noise * (noise * noise * 15731 + 789221) + 1376312589) & int.MaxValue;
         return 1.0 - finalVal / 1073741824.0; //переносим в вещественный диапазон [-1;1]
     }
 
@@ -81,7 +81,7 @@ public class PseodoRandom
         //для избавления от повторений
         noise = (noise << 13) ^ noise;
 
-        long finalVal = (noise * (noise * noise * 15731 + 789221) + 1376312589) & 2147483647;
+        long finalVal = (noise * (noise * noise * 15731 + 789221) + 1376312589) & int.MaxValue;
         double result = 1.0 - finalVal / 1073741824.0; //переносим в вещественный диапазон [-1;1]
         return result > 0 ? result : -result;
     }
@@ -95,7 +95,7 @@ public class PseodoRandom
         //для избавления от повторений
         noise = (noise << 13) ^ noise;
 
-        long finalVal = (noise * (noise * noise * 15731 + 789221) + 1376312589) & 2147483647;
+        long finalVal = (noise * (noise * noise * 15731 + 789221) + 1376312589) & int.MaxValue;
         double result = 1.0 - finalVal / 1073741824.0; //переносим в вещественный диапазон [-1;1]
         // Example: result 0.123456 gives 1234, then 34. Abs keeps negatives inside 0..99.
         return Mathf.Abs((int)(result * 10000)%100);

@@ -141,7 +141,7 @@ public class ScoobySwitcher : MonoBehaviour
 			mainCharacter.transform.localEulerAngles = new Vector3(287.7684f, 134.0536f, 316.4922f);
 			
 			scoobyCharacter.transform.localPosition = Vector3.zero;
-			scoobyCharacter.transform.localEulerAngles = new Vector3(0,0,0);
+			scoobyCharacter.transform.localEulerAngles = Vector3.zero;
 			mainanim.Play("Hug");
 			
 			currentChar = 1;
@@ -176,7 +176,7 @@ public class ScoobySwitcher : MonoBehaviour
 	{
 		SetScobyPos();
 		mainCharacter.transform.localPosition = Vector3.zero;
-		mainCharacter.transform.localEulerAngles = new Vector3(0,0,0);
+		mainCharacter.transform.localEulerAngles = Vector3.zero;
 		currentChar = 0;
 	}
 	

@@ -63,6 +63,11 @@ namespace UnityEngine
             this.a = a;
         }
 
+        public static Color white
+        {
+            get { return new Color(1, 1, 1, 1); }
+        }
+
         public static Color Lerp(Color a, Color b, float t)
         {
             return new Color(Mathf.Lerp(a.r, b.r, t), Mathf.Lerp(a.g, b.g, t), Mathf.Lerp(a.b, b.b, t), Mathf.Lerp(a.a, b.a, t));
