@@ -4,7 +4,6 @@ public class ShareForSanta : MonoBehaviour {
 
     private Camera statCamera;
     private Camera mCamera;
-    [SerializeField]
     void Awake()
     {
         Debug.LogError("*** LocationShare");
